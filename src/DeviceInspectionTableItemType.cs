@@ -1,0 +1,7 @@
+/// <summary>巡检表格项状态</summary>
+public enum DeviceInspectionTableItemType
+{
+    Unfilled,
+    Normal,
+    Abnormal
+}
