@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        public const int TickMilliseconds = 20;
+        private const int TickMilliseconds = 20;
 
         private static readonly List<Component> live = new List<Component>();
         private static readonly List<Object> destroyQueue = new List<Object>();
@@ -31,8 +31,8 @@ namespace UnityEngine
         internal static Scene activeScene = new Scene("Untitled");
         internal static Scene keptScene = new Scene("DontDestroyOnLoad");
 
-        public static long Milliseconds { get; private set; }
-        public static int Frame { get; private set; }
+        internal static long Milliseconds { get; private set; }
+        internal static int Frame { get; private set; }
 
         /// <summary>Starts a new, empty world on the calling thread, which becomes the main thread.</summary>
         public static void Reset()

@@ -50,8 +50,9 @@ namespace Microsoft.MixedReality.Toolkit.UI
         public List<InteractableEvent> InteractableEvents = new List<InteractableEvent> { new InteractableEvent(), new InteractableEvent() };
         public UnityEvent OnClick = new UnityEvent();
 
+        private bool pressed;
+
         public bool HasFocus { get; private set; }
-        public bool HasPress { get; private set; }
 
         public T AddReceiver<T>() where T : ReceiverBase, new()
         {
@@ -84,9 +85,9 @@ namespace Microsoft.MixedReality.Toolkit.UI
         /// <summary>A release while focused is a click.</summary>
         public void SetPress(bool press)
         {
-            if (HasPress != press)
+            if (pressed != press)
             {
-                HasPress = press;
+                pressed = press;
                 Receivers().ForEach(receiver => receiver.Press(press));
                 if (!press && HasFocus)
                 {

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         internal readonly TaskCompletionSource<bool> done = new TaskCompletionSource<bool>();
         internal Task task => done.Task;
-
-        public bool isDone => task.IsCompleted;
     }
 }
 
@@ -128,9 +126,6 @@ namespace UnityEngine.Networking
         public string method { get; set; } = "GET";
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public string error { get; private set; }
-        public long responseCode { get; private set; }
-
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -158,7 +153,6 @@ namespace UnityEngine.Networking
                     }
                 }
                 HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
-                responseCode = (long)response.StatusCode;
                 byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 if (downloadHandler != null)
                 {
@@ -167,7 +161,7 @@ namespace UnityEngine.Networking
             }
             catch (Exception exception)
             {
-                error = exception.Message;
+                Debug.Log($"UnityWebRequest {url}: {exception.Message}");
             }
         }
     }

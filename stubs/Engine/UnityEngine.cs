@@ -49,10 +49,6 @@ namespace UnityEngine
         /// <summary>Made by Transform.Find for a node the view layout would have held: it gives any component asked of it.</summary>
         internal bool placeholder;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -185,11 +181,7 @@ namespace UnityEngine
             set => localPosition = _parent is null ? value : value - _parent.position;
         }
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _parent;
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
@@ -252,7 +244,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -336,17 +327,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineLoop.Log(message?.ToString());
-        public static void LogWarning(object message) => EngineLoop.Log("warning: " + message);
-        public static void LogError(object message) => EngineLoop.Log("error: " + message);
         public static void LogException(Exception exception) => EngineLoop.Log($"exception: {exception.GetType().Name}: {exception.Message}");
     }
 
     public static class Time
     {
-        public static float deltaTime => EngineLoop.TickMilliseconds / 1000f;
-        public static float time => (float)timeAsDouble;
         public static double timeAsDouble => EngineLoop.Milliseconds / 1000.0;
-        public static int frameCount => EngineLoop.Frame;
     }
 
     public static class Application
