@@ -29,10 +29,12 @@ namespace Host
         /// <summary>Points CloudPlatform's three addresses at another origin, their paths kept.</summary>
         public static void PointPlatformAt(string origin)
         {
-            CloudPlatform.loginUrl = new Uri(new Uri(origin), new Uri(CloudPlatform.loginUrl).PathAndQuery).ToString();
-            CloudPlatform.experimentUrl = new Uri(new Uri(origin), new Uri(CloudPlatform.experimentUrl).PathAndQuery).ToString();
-            CloudPlatform.expStepUrl = new Uri(new Uri(origin), new Uri(CloudPlatform.expStepUrl).PathAndQuery).ToString();
+            CloudPlatform.loginUrl = Rebase(CloudPlatform.loginUrl, origin);
+            CloudPlatform.experimentUrl = Rebase(CloudPlatform.experimentUrl, origin);
+            CloudPlatform.expStepUrl = Rebase(CloudPlatform.expStepUrl, origin);
         }
+
+        private static string Rebase(string url, string origin) => new Uri(new Uri(origin), new Uri(url).PathAndQuery).ToString();
 
         /// <summary>A new world: registers the scenes and loads the boot scene, which loads SelectModel.</summary>
         public static string Boot()
@@ -177,21 +179,24 @@ namespace Host
         private static T Await<T>(UniTask<T> task)
         {
             var awaiter = task.GetAwaiter();
-            if (!EngineLoop.RunUntil(() => awaiter.IsCompleted, 15))
-            {
-                throw new TimeoutException("the lab platform did not answer");
-            }
+            WaitFor(() => awaiter.IsCompleted);
             return awaiter.GetResult();
         }
 
         private static void Await(UniTask task)
         {
             var awaiter = task.GetAwaiter();
-            if (!EngineLoop.RunUntil(() => awaiter.IsCompleted, 15))
+            WaitFor(() => awaiter.IsCompleted);
+            awaiter.GetResult();
+        }
+
+        /// <summary>Runs the loop until the web request's continuation has run; GetResult would block it otherwise.</summary>
+        private static void WaitFor(Func<bool> done)
+        {
+            if (!EngineLoop.RunUntil(done, 15))
             {
                 throw new TimeoutException("the lab platform did not answer");
             }
-            awaiter.GetResult();
         }
     }
 }

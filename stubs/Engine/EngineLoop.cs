@@ -91,8 +91,9 @@ namespace UnityEngine
                 }
             }
             CheckTriggers();
-            var due = waits.FindAll(wait => wait.due <= Milliseconds && wait.frame <= Frame);
-            waits.RemoveAll(wait => wait.due <= Milliseconds && wait.frame <= Frame);
+            Predicate<(long due, int frame, TaskCompletionSource<bool> done)> isDue = wait => wait.due <= Milliseconds && wait.frame <= Frame;
+            var due = waits.FindAll(isDue);
+            waits.RemoveAll(isDue);
             due.ForEach(wait => wait.done.TrySetResult(true));
             for (int count = context.posted.Count; count > 0 && context.posted.TryDequeue(out var work); count--)
             {
