@@ -54,7 +54,7 @@ namespace Host
             View<PracticeModeIntroduce>();
             View<QRCodeTips>();
             View<DeviceInspectionTips>();
-            View<MainHandMenu>();
+            View<MainHandMenu>().transform.Find("DeviceFineTuningUnSelect").gameObject.SetActive(false);
             var table = new GameObject(nameof(DeviceInspectionTable));
             for (int area = 0; area < AreaCount; area++)
             {
@@ -69,6 +69,8 @@ namespace Host
                 }
             }
             table.AddComponent<DeviceInspectionTable>();
+            table.AddComponent<PrefabStartState>();
+            table.transform.Find("AbnormalDescribe").gameObject.SetActive(false);
             var abnormal = View<DeviceInspectionTableAbnormal>();
             typeof(DeviceInspectionTableAbnormal).GetField("DeviceInspectionTableAbnormalItemPre", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(abnormal, abnormalItem);
@@ -118,7 +120,12 @@ namespace Host
 
         private static T Add<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
 
-        private static T View<T>() where T : BaseWindow => Add<T>();
+        private static T View<T>() where T : BaseWindow
+        {
+            var view = Add<T>();
+            view.gameObject.AddComponent<PrefabStartState>();
+            return view;
+        }
 
         private static GameObject Entity(string name)
         {
@@ -133,6 +140,24 @@ namespace Host
             box.isTrigger = true;
             box.size = size;
             return box;
+        }
+    }
+
+    /// <summary>
+    /// The start state a view's prefab holds: each highlight image (...Select, not ...UnSelect) hidden. Its Awake
+    /// runs when the view first shows, after the view's own Awake has bound the nodes.
+    /// </summary>
+    public class PrefabStartState : MonoBehaviour
+    {
+        private void Awake()
+        {
+            foreach (Transform node in GetComponentsInChildren<Transform>(true))
+            {
+                if (node.name.EndsWith("Select") && !node.name.EndsWith("UnSelect"))
+                {
+                    node.gameObject.SetActive(false);
+                }
+            }
         }
     }
 }

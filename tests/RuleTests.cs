@@ -74,13 +74,14 @@ namespace Tests
         }
 
         [Fact]
-        public void FaultPopup_SpeechKeepsIt_CloseDropsTheDraft_TableCloses()
+        public void FaultPopup_HiddenUntilAbnormal_SpeechKeepsIt_CloseDropsTheDraft_TableCloses()
         {
             App.Scanned();
-            App.Do($"walk {Scenes.AreaPosition(0).x} 0 0", "press MainHandMenu DeviceInspection",
-                "press DeviceInspectionTable Table0/Viewport/Content/DeviceInspectionTable0/Row1/Abnormal",
-                "type DeviceInspectionTable AbnormalDescribe/AbnormalDescribeContent draft", "press DeviceInspectionTable AbnormalDescribe/AbnormalDescribeSpeech");
             var table = App.View<DeviceInspectionTable>();
+            App.Do($"walk {Scenes.AreaPosition(0).x} 0 0", "press MainHandMenu DeviceInspection");
+            Assert.False(table.transform.Find("AbnormalDescribe").gameObject.activeSelf);
+            App.Do("press DeviceInspectionTable Table0/Viewport/Content/DeviceInspectionTable0/Row1/Abnormal",
+                "type DeviceInspectionTable AbnormalDescribe/AbnormalDescribeContent draft", "press DeviceInspectionTable AbnormalDescribe/AbnormalDescribeSpeech");
             Assert.True(table.transform.Find("AbnormalDescribe").gameObject.activeSelf);
             App.Do("press DeviceInspectionTable AbnormalDescribe/AbnormalDescribeClose");
             Assert.False(table.transform.Find("AbnormalDescribe").gameObject.activeSelf);
