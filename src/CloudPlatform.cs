@@ -28,7 +28,7 @@ public class CloudPlatform
     {
         // Login request: the JSON body is sent raw with a UTF-8 JSON content type, always to
         // loginUrl.
-        UnityWebRequest www = new UnityWebRequest();
+        using UnityWebRequest www = new UnityWebRequest();
         www.SetRequestHeader("Content-Type", $"{"application/json"};charset={"utf-8"}");
         www.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(requestJsonData));
         //注意这里不能使用GET，必须是POST或这PUT方式
@@ -81,7 +81,7 @@ public class CloudPlatform
     public static async UniTask<string> SendRequest(string url, Dictionary<string, string> requestData)
     {
 
-        UnityWebRequest www = new UnityWebRequest();
+        using UnityWebRequest www = new UnityWebRequest();
         www.SetRequestHeader("Content-Type", $"{"application/json"};charset={"utf-8"}");
         //注意这里不能使用GET，必须是POST或这PUT方式
         www.method = "POST";
@@ -154,9 +154,8 @@ public class CloudPlatform
             {
                 str = string.Concat(str, "&");
             }
-            // Values are concatenated as given without URL encoding, so spaces or '&' in stepDesc
-            // change the query.
-            strUrl = string.Concat(str, result.Key, "=", result.Value);
+            // Keys and values are URL-encoded, so spaces, '&', '=' or '#' in stepDesc stay in its value.
+            strUrl = string.Concat(str, Uri.EscapeDataString(result.Key), "=", Uri.EscapeDataString(result.Value ?? string.Empty));
             str = strUrl;
         }
 

@@ -135,7 +135,7 @@ public class Introduce : BaseWindow
     }
 
     /// <summary>
-    /// Only records assessment mode; this window stays open and no scene is loaded from here.
+    /// Stores assessment mode, then shows the loading view and loads "Main", as practice mode does.
     /// </summary>
     private async void OnAssessmentModeReleased()
     {
@@ -143,6 +143,9 @@ public class Introduce : BaseWindow
         G_ButtonAudioSceneComponent.PlayButtonUnPressAudio();
         await UniTask.Delay(TimeSpan.FromMilliseconds(245));
         RuntimeDataFrameComponent.Instance.operationModel = RuntimeDataFrameComponent.OperationModel.AssessmentMode;
+        V_HideThisView();
+        V_ShowView(typeof(SceneAssetBundleLoad));
+        S_SceneLoad("Main");
     }
 
     private void OnAlreadyKnownEnter()

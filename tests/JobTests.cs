@@ -40,13 +40,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Introduce_AssessmentMode_OnlySetsTheMode()
+        public void Introduce_AssessmentMode_SetsTheModeAndLoadsMain()
         {
             App.Boot();
             App.Do("press Introduce AssessmentMode");
             Assert.Equal(RuntimeDataFrameComponent.OperationModel.AssessmentMode, RuntimeDataFrameComponent.Instance.operationModel);
-            Assert.Equal("SelectModel", App.Scene);
-            Assert.True(App.Shown<Introduce>());
+            Assert.Equal("Main", App.Scene);
         }
 
         [Fact]
@@ -274,6 +273,7 @@ namespace Tests
             Assert.Contains("recordId: 1", App.Do("experiment"));
             Assert.Contains("\"stepnum\":\"1\"", App.Do("step 1 10 opened 90"));
             Assert.Contains("\"steps\":2", App.Do("step 2 20 closed 90"));
+            Assert.Contains("\"stepdesc\":\"gauge\\u0026valve=ok#2\",\"totalScore\":\"90\"", App.Do("step 3 10 gauge&valve=ok#2 90"));
             RuntimeDataFrameComponent.Instance.recordId = "77";
             Assert.Contains("error: unknown record", App.Do("step 3 10 late 90"));
         }

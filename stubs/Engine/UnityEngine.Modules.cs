@@ -117,7 +117,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -127,6 +127,13 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        // Nothing native is held here; the handlers are let go as Unity's Dispose releases them.
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
+        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
