@@ -29,7 +29,7 @@ public class CloudPlatform
         // Login request: the JSON body is sent raw with a UTF-8 JSON content type, always to
         // loginUrl.
         using UnityWebRequest www = new UnityWebRequest();
-        www.SetRequestHeader("Content-Type", $"{"application/json"};charset={"utf-8"}");
+        www.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
         www.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(requestJsonData));
         //注意这里不能使用GET，必须是POST或这PUT方式
         www.method = "POST";
@@ -82,7 +82,7 @@ public class CloudPlatform
     {
 
         using UnityWebRequest www = new UnityWebRequest();
-        www.SetRequestHeader("Content-Type", $"{"application/json"};charset={"utf-8"}");
+        www.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
         //注意这里不能使用GET，必须是POST或这PUT方式
         www.method = "POST";
         // Parameters travel in the query string, not the body. For example {a=1,b=2} gives
@@ -143,7 +143,6 @@ public class CloudPlatform
         // The first pair gets "?" and each later pair gets "&". An empty dictionary returns an
         // empty string, leaving the url unchanged.
         string str = string.Empty;
-        string strUrl = string.Empty;
         foreach (KeyValuePair<string, string> result in parameter)
         {
             if (string.Empty == str)
@@ -155,8 +154,7 @@ public class CloudPlatform
                 str = string.Concat(str, "&");
             }
             // Keys and values are URL-encoded, so spaces, '&', '=' or '#' in stepDesc stay in its value.
-            strUrl = string.Concat(str, Uri.EscapeDataString(result.Key), "=", Uri.EscapeDataString(result.Value ?? string.Empty));
-            str = strUrl;
+            str = string.Concat(str, Uri.EscapeDataString(result.Key), "=", Uri.EscapeDataString(result.Value ?? string.Empty));
         }
 
         return Regex.Unescape(str);
