@@ -33,7 +33,6 @@ public class GameStartInitSceneComponent : SceneComponent
             if (t.BaseType == typeof(BaseWindow) &&
                 t != typeof(BaseWindow) &&
                 t != typeof(BaseWindowGenerateScripts) &&
-                t != typeof(BaseWindowGenerateScripts) &&
                 t != typeof(BaseWindowTemplate) &&
                 t != typeof(ChildBaseWindow) &&
                 t != typeof(SingletonBaseWindow<>))

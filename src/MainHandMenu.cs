@@ -37,7 +37,7 @@ public class MainHandMenu : BaseWindow,IQRCode
     /// </summary>
     public override async void Init()
     {
-        DisPlayObj(false, _deviceInspection.gameObject, _deviceFineTuning);
+        DisPlayObj(false, _deviceInspection, _deviceFineTuning);
         DisPlayObj(false, _deviceInspectionUnSelect.gameObject, _deviceInspectionSelect.gameObject);
         await UniTask.Delay(TimeSpan.FromSeconds(0.5));
         MoveToHandMenuCanvas();
@@ -215,7 +215,7 @@ public class MainHandMenu : BaseWindow,IQRCode
     public void FirstScan(string scanContent)
     {
         isScanning = true;
-        DisPlayObj(true,_deviceFineTuningUnSelect.gameObject,_deviceFineTuning.gameObject);
+        DisPlayObj(true,_deviceFineTuningUnSelect.gameObject,_deviceFineTuning);
     }
     
 

@@ -124,19 +124,19 @@ public class ScanQRCodeSceneComponent : SceneComponent
             {
                 // After the first scan, each frame with a successful recognition sends the current
                 // content as an update.
-                foreach (var VARIABLE in qrCode)
+                foreach (var q in qrCode)
                 {
-                    VARIABLE.UpdateScan(QRCodesManager.Instance.QRContent);
+                    q.UpdateScan(QRCodesManager.Instance.QRContent);
                 }
             }
-            foreach (var VARIABLE in qrCode)
+            foreach (var q in qrCode)
             {
-                VARIABLE.IsRecogniszeSucceed(QRCodesManager.Instance.isRecogniszeSucceed);
+                q.IsRecogniszeSucceed(QRCodesManager.Instance.isRecogniszeSucceed);
             }
 
-            foreach (var VARIABLE in qrCode)
+            foreach (var q in qrCode)
             {
-                VARIABLE.QRContent(QRCodesManager.Instance.QRContent);
+                q.QRContent(QRCodesManager.Instance.QRContent);
             }
         }
         

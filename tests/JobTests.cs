@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>One test a job of shared/PLAN.md, run through the host's scenes, the loop and the input.</summary>
+    /// <summary>One test a job, run through the host's scenes, the loop and the input.</summary>
     public class JobTests
     {
         [Fact]
